@@ -47,7 +47,7 @@ public class vehicleSelection : MonoBehaviour
         TotalEarnings = PlayerPrefs.GetInt("CurrentEarning") + PlayerPrefs.GetInt("TotalEarning");
         PlayerPrefs.SetInt("TotalEarning", TotalEarnings);
         totalEarnings.text = "" + PlayerPrefs.GetInt("TotalEarning");
-        PlayerPrefs.GetInt("CurrentEarning" , 0);
+        PlayerPrefs.SetInt("CurrentEarning" , 0);
         Debug.Log(TotalEarnings);
        
     }
