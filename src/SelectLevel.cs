@@ -34,11 +34,12 @@ public class SelectLevel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// x must not exceed levels.Length. Child 0 of each button is hidden once that level opens.
+	/// Opens the first x buttons, or all when x is larger. Child 0 of each button is hidden once
+	/// that level opens.
 	/// </summary>
 	void unlocklevel (int x)
 	{
-		for (int i = 0; i < x; i++) {
+		for (int i = 0; i < x && i < levels.Length; i++) {
 			levels [i].gameObject.transform.GetChild (0).gameObject.SetActive (false);
 			levels [i].interactable = true;
 

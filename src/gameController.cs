@@ -142,9 +142,8 @@ public class gameController : MonoBehaviour {
 			StartCoroutine ("waitForFewSeconds");
 		}
 		timeCount -= Time.deltaTime;
-		// The "00:00" custom format puts a literal colon inside the rounded number, so 125.4 shows
-		// as "01:25".
-		timetext.text = string.Empty + timeCount.ToString ("00:00");
+		// Whole minutes and seconds left, so 125.4 shows as "02:05".
+		timetext.text = string.Empty + ((int)timeCount / 60).ToString ("00") + ":" + ((int)timeCount % 60).ToString ("00");
 		// The time flag makes Timeup fire once, and the clamp keeps the display at zero.
 		if (timeCount <= 0 && time==false) {
 			Timeup ();

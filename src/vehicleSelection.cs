@@ -27,8 +27,8 @@ public class vehicleSelection : MonoBehaviour
     public GameObject Next;
     void Start()
     {
-        // Ucars counts purchases; a car is unlocked when Ucars >= its index, so index 0 always
-        // starts unlocked.
+        // Ucars holds the highest car index bought; a car is unlocked when Ucars >= its index, so
+        // index 0 always starts unlocked.
         if (PlayerPrefs.HasKey("Ucars") == false)
         {
             PlayerPrefs.SetInt("Ucars" , 0);
@@ -144,9 +144,9 @@ public class vehicleSelection : MonoBehaviour
             PlayerPrefs.SetInt("TotalEarning", TotalEarnings);
             SureDialogue.SetActive(false);
             locked.SetActive(false);
-            // Each purchase raises the count by one, whichever car was bought.
+            // A purchase raises the count to the bought car's index, so that car stays unlocked.
             int a = PlayerPrefs.GetInt("Ucars");
-            a++;
+            a = System.Math.Max(a, index);
             PlayerPrefs.SetInt("Ucars", a);
             Next.SetActive(true);
         }

@@ -48,6 +48,10 @@ public class JobTests
 		Assert.Equal ("vehicleSelection | Price 2 500 | totalEarnings 100 | Car 2 | Specs 2 | buttons: Next, Left, Right, Back", Play ("click BuyBtn", "click Yes"));
 		Assert.Equal (1, PlayerPrefs.GetInt ("Ucars"));
 		Assert.Equal (100, PlayerPrefs.GetInt ("TotalEarning"));
+		PlayerPrefs.SetInt ("Ucars", 0);
+		PlayerPrefs.SetInt ("TotalEarning", 1000);
+		Play ("load vehicleSelection", "click Right", "click Right", "click BuyBtn", "click Yes");
+		Assert.EndsWith ("Car 3 | Specs 3 | buttons: Next, Left, Right, Back", Play ("load vehicleSelection", "click Right", "click Right"));
 	}
 
 	[Fact]
@@ -111,7 +115,7 @@ public class JobTests
 	[Fact]
 	public void TheClockCountsDownIntoTimeUp ()
 	{
-		Assert.Contains ("timetext 01:10", Begin (1) + Play ("wait 10"));
+		Assert.Contains ("timetext 01:49", Begin (1) + Play ("wait 10.5"));
 		Play ("wait 111");
 		Assert.True (Shown ("TimeUp"));
 		Assert.Equal (0, Time.timeScale);
