@@ -17,7 +17,7 @@ public class bikeController : MonoBehaviour
 	void Start ()
 	{
 		LevelFailDailogue.SetActive (false);
-		CurrentEarning.text = string.Empty + CurrentEarnings.ToString();
+		CurrentEarning.text = CurrentEarnings.ToString();
 		part = GameObject.FindGameObjectWithTag ("levels").transform;
 		for(int i=0;i<part.transform.childCount;i++)
 		{
@@ -46,14 +46,14 @@ public class bikeController : MonoBehaviour
 			Other.gameObject.SetActive (false);
 			// Each checkpoint pays 100, so seven checkpoints add 700 to the starting value.
 			CurrentEarnings = CurrentEarnings +100;
-			CurrentEarning.text = string.Empty+ CurrentEarnings.ToString ();
+			CurrentEarning.text = CurrentEarnings.ToString ();
 			PlayerPrefs.SetInt ("CurrentEarning",CurrentEarnings);
 			points++;
 		}
 	}
 	void SetEarnings()
 	{
-		CurrentEarning.text= string.Empty + PlayerPrefs.GetInt ("CurrentEarning");
+		CurrentEarning.text= PlayerPrefs.GetInt ("CurrentEarning").ToString ();
 	}
 	public void LevelFail(){
 		LevelFailDailogue.SetActive (true);

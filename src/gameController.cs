@@ -143,7 +143,7 @@ public class gameController : MonoBehaviour {
 		}
 		timeCount -= Time.deltaTime;
 		// Whole minutes and seconds left, so 125.4 shows as "02:05".
-		timetext.text = string.Empty + ((int)timeCount / 60).ToString ("00") + ":" + ((int)timeCount % 60).ToString ("00");
+		timetext.text = ((int)timeCount / 60).ToString ("00") + ":" + ((int)timeCount % 60).ToString ("00");
 		// The time flag makes Timeup fire once, and the clamp keeps the display at zero.
 		if (timeCount <= 0 && time==false) {
 			Timeup ();
