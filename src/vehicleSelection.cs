@@ -145,9 +145,7 @@ public class vehicleSelection : MonoBehaviour
             SureDialogue.SetActive(false);
             locked.SetActive(false);
             // A purchase raises the count to the bought car's index, so that car stays unlocked.
-            int a = PlayerPrefs.GetInt("Ucars");
-            a = System.Math.Max(a, index);
-            PlayerPrefs.SetInt("Ucars", a);
+            PlayerPrefs.SetInt("Ucars", System.Math.Max(PlayerPrefs.GetInt("Ucars"), index));
             Next.SetActive(true);
         }
     }
