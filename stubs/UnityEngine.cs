@@ -159,7 +159,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, int> ints = new Dictionary<string, int> ();
 
-		public static int GetInt (string key, int defaultValue = 0) => ints.TryGetValue (key, out int value) ? value : defaultValue;
+		public static int GetInt (string key) => ints.TryGetValue (key, out int value) ? value : 0;
 		public static bool HasKey (string key) => ints.ContainsKey (key);
 
 		public static void SetInt (string key, int value)
